@@ -145,8 +145,7 @@ public class Player : MonoBehaviour {
         isDead = false;
         transform.position = defaultPosition;
         dustParticleSystem.SetActive(true);
-        // Hides the form used at death before InitializeShape reshows only form 0; currentShape
-        // itself is not reset here.
+        // Hides the form used at death before InitializeShape goes back to form 0.
         shapes[currentShape].SetActive(false);
         currentLife = LIFEMAX;
         currentPower = POWERMAX;
@@ -338,6 +337,7 @@ public class Player : MonoBehaviour {
 
     void InitializeShape()
     {
+        currentShape = SHAPEA;
         shapes[SHAPEA].SetActive(true);
         shapes[SHAPEB].SetActive(false);
         shapes[SHAPEC].SetActive(false);
