@@ -104,8 +104,9 @@ namespace UnityEngine.SceneManagement
                     body.velocity = body.velocity * (1 - body.drag * Time.deltaTime);
                     o.transform.position = o.transform.position + body.velocity * Time.deltaTime;
                 }
-                if (o.activeSelf && o.GetComponent<Collider>() != null)
-                    colliders.Add(o.GetComponent<Collider>());
+                Collider collider = o.GetComponent<Collider>();
+                if (o.activeSelf && collider != null)
+                    colliders.Add(collider);
             }
 
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();

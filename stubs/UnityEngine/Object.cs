@@ -96,7 +96,7 @@ namespace UnityEngine
             set
             {
                 Quaternion r = parent == null ? Quaternion.identity : parent.rotation;
-                localPosition = new Quaternion(-r.x, -r.y, -r.z, r.w) * (parent == null ? value : value - parent.position);
+                localPosition = parent == null ? value : new Quaternion(-r.x, -r.y, -r.z, r.w) * (value - parent.position);
             }
         }
 
