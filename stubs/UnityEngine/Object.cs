@@ -95,8 +95,10 @@ namespace UnityEngine
             get { return parent == null ? localPosition : parent.position + parent.rotation * localPosition; }
             set
             {
-                Quaternion r = parent == null ? Quaternion.identity : parent.rotation;
-                localPosition = parent == null ? value : new Quaternion(-r.x, -r.y, -r.z, r.w) * (value - parent.position);
+                if (parent == null)
+                    localPosition = value;
+                else
+                    localPosition = new Quaternion(-parent.rotation.x, -parent.rotation.y, -parent.rotation.z, parent.rotation.w) * (value - parent.position);
             }
         }
 
