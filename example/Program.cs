@@ -75,7 +75,7 @@ public static class Program
         return "cannot read: " + line + "\n";
     }
 
-    public static string Screen()
+    static string Screen()
     {
         string text = string.Format(CultureInfo.InvariantCulture, "t={0:F2} scene={1}", Time.time, SceneManager.loadedScene);
         if (SceneManager.loadedScene == 0)
