@@ -28,8 +28,7 @@ public class GameSystem : MonoBehaviour {
 
     public void GotoNextRound()
     {
-        // Setting false then true in one frame gives the Animator a fresh transition to the
-        // visible state.
+        // The break label shows until PrewarmRound hides it.
         BreakLabel.GetComponent<Animator>().SetBool("Visible", false);
         BreakLabel.GetComponent<Animator>().SetBool("Visible", true);
 
@@ -76,6 +75,7 @@ public class GameSystem : MonoBehaviour {
             entry.GetComponent<Animator>().SetBool("Visible", i == currentRound ? true : false);
             i++;
         }
+        BreakLabel.GetComponent<Animator>().SetBool("Visible", false);
         foreach (GameObject entry in players)
         {
             entry.GetComponent<Player>().Respawn();

@@ -121,9 +121,8 @@ public class Player : MonoBehaviour {
         HandleAnimations();
         HandleLife();
         HandlePower();
-        // Checked every frame, so FinishGame is called again each frame once three wins are
-        // reached.
-        if(roundWins >= WINNUMBER_REQUIRED)
+        // Checked every frame; Win runs once, on the frame the third win is reached.
+        if(roundWins >= WINNUMBER_REQUIRED && !isTheWinner)
         {
             Win();
         }
@@ -159,8 +158,8 @@ public class Player : MonoBehaviour {
 
     public void UnlockControls()
     {
-        // A dead player stays locked even when a pending Stun unlock or StartRound fires.
-        if(!isDead)
+        // Both stay locked while either is dead, even if a pending Stun unlock fires in the break.
+        if(!isDead && !opponent.GetComponent<Player>().IsDead)
             controlEnable = true;
     }
 
@@ -242,10 +241,12 @@ public class Player : MonoBehaviour {
     }
 
     /// <summary>
-    /// Die has no guard, so a second trigger before Respawn grants the opponent another round win.
+    /// A second trigger before Respawn does nothing, so each death gives one round win.
     /// </summary>
     void Die()
     {
+        if(isDead)
+            return;
         sound_Die.Play();
         isDead = true;
         shapes[currentShape].GetComponent<Animator>().SetTrigger("Die");

@@ -141,11 +141,16 @@ public class GameTests
         WaitFor("alert True");
         Assert.Contains("life 0.40 power 1.00 wins 0 alert True", Line(Play("hold Joy1 Horizontal 0", "wait 1"), "Joy2"));
         Play("hold Joy1 Horizontal 1");
+        WaitFor(" life 0.3");
+        // Joy2 at 20 life lands a hit, then runs into Joy1's fist while Joy1 is still stunned.
+        Play("hold Joy1 Horizontal -1", "wait 0.5", "press Joy2 ButtonA", "hold Joy2 Horizontal -1", "wait 0.5", "hold Joy1 Horizontal 1");
+        WaitFor("life 0.9");
+        Play("press Joy2 ButtonB");
         string screen = WaitFor("Break");
         Assert.Contains("wins 1", Line(screen, "Joy1"));
         Assert.True(Fighter("Joy2").IsDead);
         Vector3 joy1 = Fighter("Joy1").transform.position;
-        Play("wait 1");
+        Play("hold Joy1 Horizontal -1", "wait 0.5", "hold Joy1 Horizontal 1", "wait 0.5");
         Assert.Equal(joy1, Fighter("Joy1").transform.position);
         screen = Play("wait 3");
         Assert.Contains("Round2", screen);
@@ -172,8 +177,12 @@ public class GameTests
         Play("click Play", "hold Joy1 Horizontal 1", "hold Joy1 Vertical 1");
         string screen = WaitFor("Finish");
         Assert.Contains("wins 3", Line(screen, "Joy2"));
-        GameObject loading = GameObject.Find("GameSystem").GetComponent<GameSystem>().loadingScreen;
-        Assert.Contains("scene=1", Play("wait 3.9"));
+        GameSystem game = GameObject.Find("GameSystem").GetComponent<GameSystem>();
+        // The Animator takes up the trigger; Finish is not set off again.
+        game.FinishLabel.GetComponent<Animator>().SetBool("Appear", false);
+        Assert.DoesNotContain("Finish", Play("wait 0.1"));
+        GameObject loading = game.loadingScreen;
+        Assert.Contains("scene=1", Play("wait 3.8"));
         Assert.Contains("scene=0", Play("wait 0.1"));
         Assert.True(loading.activeSelf);
     }
