@@ -26,7 +26,7 @@ public class HitBox : MonoBehaviour
             {
                 currentPlayer.Attack();
                 targetPlayer.Bounce(transform.parent.forward);
-                Transform newHit = Instantiate(hitEffect, other.transform.position, Quaternion.identity) as Transform;
+                Instantiate(hitEffect, other.transform.position, Quaternion.identity);
             }
             else
             {
@@ -39,7 +39,7 @@ public class HitBox : MonoBehaviour
                         {
                             currentPlayer.Attack();
                             targetPlayer.TakeDamage(transform.parent.forward);
-                            Transform newHit = Instantiate(hitEffect, other.transform.position, Quaternion.identity) as Transform;
+                            Instantiate(hitEffect, other.transform.position, Quaternion.identity);
                         }
                         break;
                     case 1:
@@ -47,7 +47,7 @@ public class HitBox : MonoBehaviour
                         {
                             currentPlayer.Attack();
                             targetPlayer.TakeDamage(transform.parent.forward);
-                            Transform newHit = Instantiate(hitEffect, other.transform.position, Quaternion.identity) as Transform;
+                            Instantiate(hitEffect, other.transform.position, Quaternion.identity);
                         }
                         break;
                     case 2:
@@ -55,7 +55,7 @@ public class HitBox : MonoBehaviour
                         {
                             currentPlayer.Attack();
                             targetPlayer.TakeDamage(transform.parent.forward);
-                            Transform newHit = Instantiate(hitEffect, other.transform.position, Quaternion.identity) as Transform;
+                            Instantiate(hitEffect, other.transform.position, Quaternion.identity);
                         }
                         break;
                 }

@@ -351,7 +351,7 @@ public class Player : MonoBehaviour {
         if (!powerIsLocked)
         {
             sound_shiftShape.Play();
-            Transform newTransform = Instantiate(shiftshapeEffect, transform.position, transform.rotation) as Transform;
+            Transform newTransform = Instantiate(shiftshapeEffect, transform.position, transform.rotation);
             newTransform.parent = this.transform;
             int i = 0;
             foreach (GameObject entry in shapes)
