@@ -33,7 +33,7 @@ public class Player : MonoBehaviour {
 
     const float POWERLOCKED_DELAY = 5f;
 
-    int currentShape = 0;
+    int currentShape = SHAPEA;
     bool controlEnable;
 
     Rigidbody rb;
@@ -45,8 +45,8 @@ public class Player : MonoBehaviour {
     int roundWins = 0;
     bool isDead;
     bool isTheWinner;
-    float currentLife = 100f;
-    float currentPower = 100f;
+    float currentLife = LIFEMAX;
+    float currentPower = POWERMAX;
     bool powerIsLocked;
 
     public GameObject[] shapes;
@@ -344,7 +344,7 @@ public class Player : MonoBehaviour {
         shapes[SHAPEC].SetActive(false);
     }
 
-    void ShiftShape(int _shape = 0)
+    void ShiftShape(int _shape = SHAPEA)
     {
         // Shifting is refused while power is locked, even to the current form, which still costs
         // power otherwise.
