@@ -72,7 +72,7 @@ public class GameSystem : MonoBehaviour {
         int i = 0;
         foreach(GameObject entry in RoundLabels)
         {
-            entry.GetComponent<Animator>().SetBool("Visible", i == currentRound ? true : false);
+            entry.GetComponent<Animator>().SetBool("Visible", i == currentRound);
             i++;
         }
         BreakLabel.GetComponent<Animator>().SetBool("Visible", false);

@@ -127,7 +127,7 @@ public class Player : MonoBehaviour {
             Win();
         }
         // Alert shows at 40 life or below, i.e. two hits from death at 20 damage each.
-        alert.SetActive(currentLife <= 40 ? true : false);
+        alert.SetActive(currentLife <= 40);
     }
 
     public void Clear()
@@ -272,7 +272,7 @@ public class Player : MonoBehaviour {
             {
                 ShiftShape(SHAPEB);
             }
-            if (Input.GetButtonDown(GetInputName((INPUT_B))))
+            if (Input.GetButtonDown(GetInputName(INPUT_B)))
             {
                 ShiftShape(SHAPEC);
             }
@@ -333,7 +333,7 @@ public class Player : MonoBehaviour {
 
     void HandleAnimations()
     {
-        shapes[currentShape].GetComponent<Animator>().SetBool("Move", hmovement == 0.0f && vmovement == 0.0f ? false : true);
+        shapes[currentShape].GetComponent<Animator>().SetBool("Move", hmovement != 0.0f || vmovement != 0.0f);
     }
 
     void InitializeShape()
@@ -356,7 +356,7 @@ public class Player : MonoBehaviour {
             int i = 0;
             foreach (GameObject entry in shapes)
             {
-                entry.SetActive(i == _shape ? true : false);
+                entry.SetActive(i == _shape);
                 i++;
             }
             UsePower(POWERUSED);
