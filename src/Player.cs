@@ -25,7 +25,6 @@ public class Player : MonoBehaviour {
     const float POWERMAX = 100f;
     const float POWERUSED = 20f;
     const float POWERGAIN = 10f;
-    const float POWERLOCKDELAY = 5f;
 
     const float ATTACK_IMPULSE = 40.0f;
 
@@ -294,7 +293,6 @@ public class Player : MonoBehaviour {
         noPower.SetActive(true);
         currentPower = 0.0f;
         powerIsLocked = true;
-        // POWERLOCKED_DELAY, not POWERLOCKDELAY, sets how long power stays locked.
         Invoke("UnlockPower", POWERLOCKED_DELAY);
     }
 
